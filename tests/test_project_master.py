@@ -1,0 +1,66 @@
+import os
+import re
+import sqlite3
+
+from webform import Browser, Form, error_log, sign_in
+
+DATABASE = os.environ.get('SQLSTUB_DB', os.path.join(os.path.dirname(__file__), '..', 'run', 'project_monitor.sqlite'))
+GRID = 'gv_Project_details'
+
+
+def query(sql, *params):
+    with sqlite3.connect(DATABASE) as db:
+        return db.execute(sql, params).fetchall()
+
+
+def field(b, name):
+    return dict(Form(b.page).fields).get(name)
+
+
+def text(b, control_id):
+    return re.search(r'id="%s"[^>]*>([^<]*)<' % control_id, b.page).group(1)
+
+
+def options(b, name):
+    return re.findall(r'<option[^>]*>([^<]*)<', b.page.split('name="%s"' % name)[1].split('</select>')[0])
+
+
+def option_value(b, name, label):
+    return re.search(r'<option (?:selected="selected" )?value="([^"]*)">%s<' % label, b.page.split('name="%s"' % name)[1]).group(1)
+
+
+def grid(b):
+    """The grid's rows as text, cell by cell."""
+    table = b.page.split('id="%s"' % GRID)[1].split('</table>\n</div>')[0]
+    return [[re.sub(r'<[^>]+>|&nbsp;', ' ', cell).strip() for cell in re.findall(r'<td>(.*?)</td>', row, re.S)]
+            for row in table.split('<tr>') if 'lbl_prid' in row]
+
+
+def save_project(b, name, team=('Ravi Kumar', 'Anita Shah'), **fields):
+    values = dict(txtPName=name, ddlCName=option_value(b, 'ddlCName', 'Acme Builders'), rb_currency='USD',
+                  ddl_selectProjectManager=option_value(b, 'ddl_selectProjectManager', 'John Mathew'),
+                  txtenduser='City', txt_projectdesc='A bridge', txt_projectcost='1500000', txtSupplyCost='2500',
+                  txt_time='12/01/2026', EndDate='12/10/2026', txt_completion_time='10')
+    values.update(dict(b.checkbox(member) for member in team), **fields)
+    return b.post(button='btnSave', **values)
+
+
+def show_new_project(name):
+    """Signs user 1 in, saves a project and shows all: the new project is the first row."""
+    b = sign_in(1)
+    save_project(b, name)
+    b.post(button='btnShowAll')
+    assert grid(b)[0][2] == name
+    return b
+
+
+def test_sign_in_and_open_the_page():
+    b = Browser()
+    b.open('html_ProjectMaster.aspx')
+    assert b.url.endswith('/index.aspx')
+    b = sign_in(2)
+    assert field(b, 'txtPCode') == 'P01'
+    assert options(b, 'ddlCName') == ['-Select-', 'Globex']
+    assert options(b, 'ddl_selectProjectManager') == ['- Select Project Head -', 'Priya Nair']
+    assert b.checkbox('Priya Nair') and 'Ravi Kumar' not in b.page
+
