@@ -167,6 +167,7 @@ public partial class html_ProjectMaster : System.Web.UI.Page
     {
         try
         {
+            pname = ddlPDetails.SelectedItem.Text;
             cn.ConnectionString = ConfigurationManager.ConnectionStrings["Project_monitorConnectionString"].ConnectionString;
             strSelect = "Select PCode from PName_codes where PName=@PName and user_id=" + User_id + "";
             cmd = new SqlCommand(strSelect, cn);
