@@ -64,3 +64,58 @@ def test_sign_in_and_open_the_page():
     assert options(b, 'ddl_selectProjectManager') == ['- Select Project Head -', 'Priya Nair']
     assert b.checkbox('Priya Nair') and 'Ravi Kumar' not in b.page
 
+
+def test_completion_days_count_both_ends():
+    b = sign_in(1)
+    b.post(target='txt_time', txt_time='12/01/2026')
+    b.post(target='EndDate', EndDate='12/10/2026')
+    assert field(b, 'txt_completion_time') == '10'
+    b.post(target='txt_time', txt_time='11/01/2026')
+    assert field(b, 'txt_completion_time') == '40'
+    b.post(target='EndDate', EndDate='10/31/2026')
+    assert text(b, 'lblmsg') == 'End Date should not be less than start date'
+
+
+def test_save_a_new_project():
+    b = sign_in(1)
+    count = query('SELECT count(*) FROM Project_master WHERE user_id = 1')[0][0]
+    save_project(b, 'no team', team=())
+    assert text(b, 'lblInsert') == 'Please Select Team members.'
+    b.post(target='txt_time', txt_time='12/01/2026')
+    b.post(target='EndDate', EndDate='12/10/2026')
+    save_project(b, 'harbour wall', txt_completion_time=None, txt_time=None, EndDate=None)
+    assert text(b, 'lblInsert') == 'Record inserted successfully'
+    assert 'id="lnl_go_projet_plan"' in b.page
+    assert field(b, 'txtPName') == field(b, 'txt_time') == field(b, 'txt_completion_time') == ''
+    assert field(b, 'txtPCode') == 'P%02d' % (count + 2)
+    assert query('SELECT PCode, Project_team, project_team_id, C_id, projectmanager_id, currency, pro_startdate, End_Date,'
+                 ' project_Time, project_status FROM Project_master WHERE PName = ? ORDER BY PrID DESC LIMIT 1', 'Harbour Wall') == [
+        ('P%02d' % (count + 1), 'Anita Shah,Ravi Kumar,', '2,1,', 2, 3, 'USD', '2026-12-01 00:00:00', '2026-12-10 00:00:00', 10, 1)]
+    assert query('SELECT count(*) FROM Project_master WHERE PName = ?', 'No Team') == [(0,)]
+
+
+def test_project_code_by_its_name():
+    b = sign_in(1)
+    save_project(b, 'canal lock')
+    code = query("SELECT PCode FROM Project_master WHERE PName = 'Canal Lock'")[0][0]
+    b = sign_in(1)
+    assert 'Canal Lock' in options(b, 'ddlPDetails') and field(b, 'txtPCode') != code
+    b.post(target='ddlPDetails', ddlPDetails='Canal Lock')
+    assert field(b, 'txtPCode') == code
+
+
+def test_partial_or_full():
+    b = sign_in(1)
+    log = error_log()
+    b.post(target='rbPartial', partial_full='rbPartial')
+    b.post(target='rbFull', partial_full='rbFull')
+    assert b.status == 200 and field(b, 'partial_full') == 'rbFull' and error_log() == log
+
+
+def test_leave_the_page():
+    for button, page in (('btnAddAssign', 'AddAssignment.aspx'), ('btnCloseAssign', 'IndividualWIP.aspx'),
+                         ('btnExit', 'ClientMaster.aspx')):
+        b = sign_in(1)
+        b.post(button=button)
+        assert b.url.endswith('/' + page)
+
