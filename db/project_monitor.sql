@@ -49,6 +49,6 @@ BEGIN
         pro_startdate, End_Date, project_Time,
         CASE WHEN project_status = 1 THEN 'Open' ELSE 'Closed' END AS Status,
         CASE WHEN P_plan_approval = 1 THEN 'Approved' ELSE 'Pending' END AS Plan_approval
-    FROM Project_master WHERE user_id = @User_id ORDER BY PrID;
+    FROM Project_master WHERE user_id = @User_id ORDER BY PrID DESC;
 END
 GO

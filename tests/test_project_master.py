@@ -119,3 +119,67 @@ def test_leave_the_page():
         b.post(button=button)
         assert b.url.endswith('/' + page)
 
+
+def test_show_all_with_thousands_and_pages():
+    b = sign_in(2)
+    b.post(button='btnShowAll')
+    assert text(b, 'lblInsert') == ' No records found.' and 'id="%s"' % GRID not in b.page
+    b = sign_in(1)
+    while query('SELECT count(*) FROM Project_master WHERE user_id = 1')[0][0] < 6:
+        save_project(b, 'filler')
+    ids = [str(i) for (i,) in query('SELECT PrID FROM Project_master WHERE user_id = 1 ORDER BY PrID DESC')]
+    b.post(button='btnShowAll')
+    assert [row[0] for row in grid(b)] == ids[:5]
+    assert query('SELECT project_cost FROM Project_master WHERE PrID = ?', ids[0]) == [('1500000',)]
+    assert grid(b)[0][6] == '1,500,000'
+    b.post(target=GRID, __EVENTARGUMENT='Page$2')
+    assert [row[0] for row in grid(b)] == ids[5:10]
+
+
+def test_edit_a_row_and_cancel():
+    b = show_new_project('Edit Me')
+    b.post(target=GRID, __EVENTARGUMENT='Edit$0')
+    ticked = re.findall(r'chkprojectteam\$\d" checked="checked" value="\d+" /><label[^>]*>([^<]*)', b.page)
+    assert ticked == ['Anita Shah', 'Ravi Kumar']
+    b.post(target=GRID, __EVENTARGUMENT='Cancel$0')
+    assert 'chkprojectteam' not in b.page and grid(b)[0][2] == 'Edit Me'
+
+
+def test_update_a_row():
+    b = show_new_project('Update Me')
+    b.post(target=GRID, __EVENTARGUMENT='Edit$0')
+    row = GRID + '$ctl02$'
+    edits = {row + 'txt_pname': 'Updated', row + 'txt_enduser': 'Town', row + 'txt_project_desc': 'Wider',
+             row + 'txt_project_cost': '2500000', row + 'txt_project_cost1': '300', row + 'txt_pro_start_date': '12/05/2026',
+             row + 'txt_pro_end_date': '12/20/2026', row + 'chkprojectteam$2': None, row + 'chkprojectteam$1': '3'}
+    b.post(target=row + 'ctl02', **edits)
+    assert grid(b)[0][1:11] == ['P%02d' % len(query('SELECT 1 FROM Project_master WHERE user_id = 1')), 'Updated',
+                                'Anita Shah,John Mathew,', 'Town', 'Wider', '2,500,000', '300', '12/05/2026', '12/20/2026', '16']
+    assert "alert('Project information updated Successfully..')" in b.page
+    b.post(target=GRID, __EVENTARGUMENT='Edit$0')
+    b.post(target=row + 'ctl02', **{row + 'txt_pro_end_date': '12/01/2026'})
+    assert text(b, 'lblmsg') == 'End Date should not be less than start date'
+
+
+def test_delete_a_row():
+    b = show_new_project('Delete Me')
+    project_id = grid(b)[0][0]
+    b.post(target=GRID, __EVENTARGUMENT='Delete$0')
+    assert grid(b)[0][0] != project_id and "alert('Delete Project Successfully..')" in b.page
+    assert query('SELECT 1 FROM Project_master WHERE PrID = ?', project_id) == []
+
+
+def test_close_a_project():
+    b = show_new_project('Close Me')
+    assert grid(b)[0][11] == 'Open'
+    b.post(target=GRID, __EVENTARGUMENT='Close$0')
+    assert grid(b)[0][11] == 'Closed' and "alert('Successfully project closed.!!')" in b.page
+
+
+def test_approve_a_project_plan():
+    b = show_new_project('Approve Me')
+    query("UPDATE Project_master SET P_plan_approval = 0 WHERE PName = 'Approve Me'")  # a plan sent back elsewhere
+    b.post(button='btnShowAll')
+    assert grid(b)[0][12] == 'Pending'
+    b.post(target=GRID, __EVENTARGUMENT='Approve$0')
+    assert grid(b)[0][12] == 'Approved' and "alert('Successfully project plan approved.!!')" in b.page
