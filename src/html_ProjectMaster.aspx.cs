@@ -318,6 +318,7 @@ public partial class html_ProjectMaster : System.Web.UI.Page
         txtPName.Text = "";
         txt_time.Text = "";
         txt_projectcost.Text = "";
+        txtSupplyCost.Text = "";
         txt_projectdesc.Text = "";
         txt_completion_time.Text = "";
         txtenduser.Text = "";

@@ -86,7 +86,7 @@ def test_save_a_new_project():
     save_project(b, 'harbour wall', txt_completion_time=None, txt_time=None, EndDate=None)
     assert text(b, 'lblInsert') == 'Record inserted successfully'
     assert 'id="lnl_go_projet_plan"' in b.page
-    assert field(b, 'txtPName') == field(b, 'txt_time') == field(b, 'txt_completion_time') == ''
+    assert field(b, 'txtPName') == field(b, 'txtSupplyCost') == field(b, 'txt_completion_time') == ''
     assert field(b, 'txtPCode') == 'P%02d' % (count + 2)
     assert query('SELECT PCode, Project_team, project_team_id, C_id, projectmanager_id, currency, pro_startdate, End_Date,'
                  ' project_Time, project_status FROM Project_master WHERE PName = ? ORDER BY PrID DESC LIMIT 1', 'Harbour Wall') == [
