@@ -64,8 +64,6 @@ def column_type(values):
     kinds = {type(v) for v in values if v is not None}
     if kinds == {int}:
         return b'\x26\x08', lambda v: b'\x00' if v is None else struct.pack('<Bq', 8, v)
-    if kinds == {float}:
-        return b'\x6D\x08', lambda v: b'\x00' if v is None else struct.pack('<Bd', 8, v)
     if kinds == {datetime.datetime}:
         def encode(v):
             if v is None:
@@ -109,7 +107,7 @@ def read_rpc(data):
             i += 10
             value = None if size == 0xFFFF else data[i:i + size].decode('utf-16-le' if kind == 0xE7 else 'cp1252')
             i += 0 if size == 0xFFFF else size
-        else:  # int, bit, datetime, float: a length byte, then the value's
+        else:  # int, bit, datetime: a length byte, then the value's
             size, raw = data[i + 2], data[i + 3:i + 3 + data[i + 2]]
             i += 3 + size
             if size == 0:
@@ -117,8 +115,6 @@ def read_rpc(data):
             elif kind == 0x6F:
                 days, ticks = struct.unpack('<iI', raw)
                 value = str(EPOCH + datetime.timedelta(days=days, seconds=ticks / 300))
-            elif kind == 0x6D:
-                value, = struct.unpack('<d', raw)
             else:
                 value = int.from_bytes(raw, 'little', signed=kind != 0x68)
         params.append((name, value))
