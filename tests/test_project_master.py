@@ -147,14 +147,14 @@ def test_edit_a_row_and_cancel():
 
 def test_update_a_row():
     b = show_new_project('Update Me')
+    code = grid(b)[0][1]
     b.post(target=GRID, __EVENTARGUMENT='Edit$0')
     row = GRID + '$ctl02$'
     edits = {row + 'txt_pname': 'Updated', row + 'txt_enduser': 'Town', row + 'txt_project_desc': 'Wider',
              row + 'txt_project_cost': '2500000', row + 'txt_project_cost1': '300', row + 'txt_pro_start_date': '12/05/2026',
              row + 'txt_pro_end_date': '12/20/2026', row + 'chkprojectteam$2': None, row + 'chkprojectteam$1': '3'}
     b.post(target=row + 'ctl02', **edits)
-    assert grid(b)[0][1:11] == ['P%02d' % len(query('SELECT 1 FROM Project_master WHERE user_id = 1')), 'Updated',
-                                'Anita Shah,John Mathew,', 'Town', 'Wider', '2,500,000', '300', '12/05/2026', '12/20/2026', '16']
+    assert grid(b)[0][1:11] == [code, 'Updated', 'Anita Shah,John Mathew,', 'Town', 'Wider', '2,500,000', '300', '12/05/2026', '12/20/2026', '16']
     assert "alert('Project information updated Successfully..')" in b.page
     b.post(target=GRID, __EVENTARGUMENT='Edit$0')
     b.post(target=row + 'ctl02', **{row + 'txt_pro_end_date': '12/01/2026'})

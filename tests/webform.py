@@ -43,14 +43,14 @@ class Form(html.parser.HTMLParser):
             self.textarea[1] += data
 
     def handle_endtag(self, tag):
-        if tag == 'select' and self.select and self.first:
-            self.fields.append(self.first)
+        if tag == 'select':
+            if self.select and self.first:
+                self.fields.append(self.first)
+            self.select = None
         if tag == 'textarea' and self.textarea:
             name, text = self.textarea
             self.fields.append((name, text[2:] if text.startswith('\r\n') else text))
             self.textarea = None
-        if tag == 'select':
-            self.select = None
 
 
 class Browser:
@@ -72,11 +72,10 @@ class Browser:
 
     def post(self, target='', button=None, **fields):
         """Posts the form back, as `button`'s click or `target`'s change: `fields` over the current values,
-        a list for several values of one name, None to send none."""
+        None to send none."""
         form = Form(self.page)
         values = [(k, v) for k, v in form.fields if k not in fields and k != '__EVENTTARGET']
-        for name, value in fields.items():
-            values += [(name, v) for v in (value if isinstance(value, list) else [value]) if v is not None]
+        values += [(name, value) for name, value in fields.items() if value is not None]
         values.append(('__EVENTTARGET', target))
         if button:
             values.append((button, 'x'))
