@@ -53,11 +53,11 @@ public partial class html_ProjectMaster : System.Web.UI.Page
     {
         try
         {
+            if (Session["Admin"] == null || Session["User_id"] == null)
+                Response.Redirect("~/index.aspx");
+
             if (!IsPostBack)
             {
-                if (Session["Admin"] == null || Session["User_id"] == null)
-                    Response.Redirect("~/index.aspx");
-
                 User_id = int.Parse(Session["User_id"].ToString());
 
                 Bind_Project_Manager();
@@ -81,7 +81,7 @@ public partial class html_ProjectMaster : System.Web.UI.Page
     {
         try
         {
-            strSelect = "select count(PrID) from Project_master where user_id=" + User_id;
+            strSelect = "select coalesce(max(cast(substring(PCode, 2, 10) as int)), 0) from Project_master where user_id=" + User_id;
             dt = new DataTable();
             dt = dbconnect.getData(strSelect);
             if (dt.Rows.Count > 0)
@@ -174,13 +174,16 @@ public partial class html_ProjectMaster : System.Web.UI.Page
             cmd.Parameters.AddWithValue("@PName", pname ?? "");
             cn.Open();
             object obj = cmd.ExecuteScalar();
-            cn.Close();
             pcode = Convert.ToString(obj);
             txtPCode.Text = pcode;
         }
         catch (Exception ex)
         {
             ErrorLog.write(ex);
+        }
+        finally
+        {
+            cn.Close();
         }
     }
 
@@ -297,6 +300,7 @@ public partial class html_ProjectMaster : System.Web.UI.Page
                 catch (Exception ex)
                 {
                     ErrorLog.write(ex);
+                    lblInsert.Text = "Record not inserted.";
                 }
                 finally
                 {
@@ -308,6 +312,7 @@ public partial class html_ProjectMaster : System.Web.UI.Page
         catch (Exception ex)
         {
             ErrorLog.write(ex);
+            lblInsert.Text = "Record not inserted.";
         }
 
     }
@@ -492,7 +497,7 @@ public partial class html_ProjectMaster : System.Web.UI.Page
                 else
                 {
                     lblmsg.Text = "End Date should not be less than start date";
-
+                    return;
                 }
             }
 
@@ -551,8 +556,8 @@ public partial class html_ProjectMaster : System.Web.UI.Page
                 return;
             }
 
-            string query = "update Project_master set PName='" + pname + "', Project_team='" + project_team + "',End_user='" + end_user + "',project_desc='" + projectdesc + "',project_cost='" + projectcost + "',supply_cost='" + supply_cost + "',pro_startdate='" + prostart_date + "',project_Time=" + projectTime + ",End_Date='" + proend_date + "' where PrID='" + lbl_pid.Text + "' ";
-            int i = dbconnect.ExecuteNonQuery(query);
+            string query = "update Project_master set PName='" + pname + "', Project_team=@Project_team,End_user='" + end_user + "',project_desc='" + projectdesc + "',project_cost='" + projectcost + "',supply_cost='" + supply_cost + "',pro_startdate='" + prostart_date + "',project_Time=" + projectTime + ",End_Date='" + proend_date + "' where PrID='" + lbl_pid.Text + "' ";
+            int i = dbconnect.ExecuteNonQuery(query, new SqlParameter("@Project_team", project_team));
             if (i > 0)
             {
                 gv_Project_details.EditIndex = -1;
@@ -653,18 +658,24 @@ public partial class html_ProjectMaster : System.Web.UI.Page
     {
         if (txt_time.Text == "" || EndDate.Text == "")
             return;
-
-        DateTime result1 = Convert.ToDateTime(txt_time.Text);
-        DateTime result2 = Convert.ToDateTime(EndDate.Text);
-
-        if (result2 >= result1)
+        try
         {
-            CalculateDays();
+            DateTime result1 = Convert.ToDateTime(txt_time.Text);
+            DateTime result2 = Convert.ToDateTime(EndDate.Text);
+
+            if (result2 >= result1)
+            {
+                CalculateDays();
+            }
+            else
+            {
+                lblmsg.Text = "End Date should not be less than start date";
+
+            }
         }
-        else
+        catch (Exception ex)
         {
-            lblmsg.Text = "End Date should not be less than start date";
-
+            ErrorLog.write(ex);
         }
     }
 

@@ -74,11 +74,13 @@ def test_completion_days_count_both_ends():
     assert field(b, 'txt_completion_time') == '40'
     b.post(target='EndDate', EndDate='10/31/2026')
     assert text(b, 'lblmsg') == 'End Date should not be less than start date'
+    b.post(target='EndDate', EndDate='soon')
+    assert b.status == 200
 
 
 def test_save_a_new_project():
     b = sign_in(1)
-    count = query('SELECT count(*) FROM Project_master WHERE user_id = 1')[0][0]
+    last = query('SELECT max(CAST(substr(PCode, 2) AS int)) FROM Project_master WHERE user_id = 1')[0][0] or 0
     save_project(b, 'no team', team=())
     assert text(b, 'lblInsert') == 'Please Select Team members.'
     b.post(target='txt_time', txt_time='12/01/2026')
@@ -87,11 +89,13 @@ def test_save_a_new_project():
     assert text(b, 'lblInsert') == 'Record inserted successfully'
     assert 'id="lnl_go_projet_plan"' in b.page
     assert field(b, 'txtPName') == field(b, 'txtSupplyCost') == field(b, 'txt_completion_time') == ''
-    assert field(b, 'txtPCode') == 'P%02d' % (count + 2)
+    assert field(b, 'txtPCode') == 'P%02d' % (last + 2)
     assert query('SELECT PCode, Project_team, project_team_id, C_id, projectmanager_id, currency, pro_startdate, End_Date,'
                  ' project_Time, project_status FROM Project_master WHERE PName = ? ORDER BY PrID DESC LIMIT 1', 'Harbour Wall') == [
-        ('P%02d' % (count + 1), 'Anita Shah,Ravi Kumar,', '2,1,', 2, 3, 'USD', '2026-12-01 00:00:00', '2026-12-10 00:00:00', 10, 1)]
-    assert query('SELECT count(*) FROM Project_master WHERE PName = ?', 'No Team') == [(0,)]
+        ('P%02d' % (last + 1), 'Anita Shah,Ravi Kumar,', '2,1,', 2, 3, 'USD', '2026-12-01 00:00:00', '2026-12-10 00:00:00', 10, 1)]
+    save_project(b, 'no client', ddlCName='-Select-')
+    assert text(b, 'lblInsert') == 'Record not inserted.'
+    assert query("SELECT count(*) FROM Project_master WHERE PName IN ('No Team', 'No Client')") == [(0,)]
 
 
 def test_project_code_by_its_name():
@@ -146,32 +150,40 @@ def test_edit_a_row_and_cancel():
 
 
 def test_update_a_row():
+    query("INSERT OR IGNORE INTO Employee_master VALUES (99, 'Zoe D''Souza', 1)")
     b = show_new_project('Update Me')
     code = grid(b)[0][1]
     b.post(target=GRID, __EVENTARGUMENT='Edit$0')
     row = GRID + '$ctl02$'
     edits = {row + 'txt_pname': 'Updated', row + 'txt_enduser': 'Town', row + 'txt_project_desc': 'Wider',
              row + 'txt_project_cost': '2500000', row + 'txt_project_cost1': '300', row + 'txt_pro_start_date': '12/05/2026',
-             row + 'txt_pro_end_date': '12/20/2026', row + 'chkprojectteam$2': None, row + 'chkprojectteam$1': '3'}
+             row + 'txt_pro_end_date': '12/20/2026', row + 'chkprojectteam$2': None, row + 'chkprojectteam$1': '3',
+             row + 'chkprojectteam$3': '99'}
     b.post(target=row + 'ctl02', **edits)
-    assert grid(b)[0][1:11] == [code, 'Updated', 'Anita Shah,John Mathew,', 'Town', 'Wider', '2,500,000', '300', '12/05/2026', '12/20/2026', '16']
+    assert grid(b)[0][1:11] == [code, 'Updated', "Anita Shah,John Mathew,Zoe D'Souza,", 'Town', 'Wider', '2,500,000', '300', '12/05/2026', '12/20/2026', '16']
     assert "alert('Project information updated Successfully..')" in b.page
     b.post(target=GRID, __EVENTARGUMENT='Edit$0')
     b.post(target=row + 'ctl02', **{row + 'txt_pro_end_date': '12/01/2026'})
     assert text(b, 'lblmsg') == 'End Date should not be less than start date'
+    assert query('SELECT End_Date FROM Project_master WHERE PName = ?', 'Updated')[-1] == ('12/20/2026',)
 
 
 def test_delete_a_row():
     b = show_new_project('Delete Me')
-    project_id = grid(b)[0][0]
-    b.post(target=GRID, __EVENTARGUMENT='Delete$0')
-    assert grid(b)[0][0] != project_id and "alert('Delete Project Successfully..')" in b.page
+    project_id = grid(b)[1][0]
+    b.post(target=GRID, __EVENTARGUMENT='Delete$1')
+    assert grid(b)[1][0] != project_id and "alert('Delete Project Successfully..')" in b.page
     assert query('SELECT 1 FROM Project_master WHERE PrID = ?', project_id) == []
+    assert (field(sign_in(1), 'txtPCode'),) not in query('SELECT PCode FROM Project_master WHERE user_id = 1')
 
 
 def test_close_a_project():
     b = show_new_project('Close Me')
     assert grid(b)[0][11] == 'Open'
+    b.opener = Browser().opener  # the session has ended
+    b.post(target=GRID, __EVENTARGUMENT='Close$0')
+    assert b.url.endswith('/index.aspx') and query("SELECT project_status FROM Project_master WHERE PName = 'Close Me'")[-1] == (1,)
+    b = show_new_project('Close Me')
     b.post(target=GRID, __EVENTARGUMENT='Close$0')
     assert grid(b)[0][11] == 'Closed' and "alert('Successfully project closed.!!')" in b.page
 

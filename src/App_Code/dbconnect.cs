@@ -19,12 +19,14 @@ public class dbconnect
         return dt;
     }
 
-    public static int ExecuteNonQuery(string query)
+    public static int ExecuteNonQuery(string query, params SqlParameter[] parameters)
     {
         using (SqlConnection con = new SqlConnection(connection_string))
         {
             con.Open();
-            return new SqlCommand(query, con).ExecuteNonQuery();
+            SqlCommand cmd = new SqlCommand(query, con);
+            cmd.Parameters.AddRange(parameters);
+            return cmd.ExecuteNonQuery();
         }
     }
 }
