@@ -152,7 +152,7 @@ def test_edit_a_row_and_cancel():
 def test_update_a_row():
     query("INSERT OR IGNORE INTO Employee_master VALUES (99, 'Zoe D''Souza', 1)")
     b = show_new_project('Update Me')
-    code = grid(b)[0][1]
+    project_id, code = grid(b)[0][:2]
     b.post(target=GRID, __EVENTARGUMENT='Edit$0')
     row = GRID + '$ctl02$'
     edits = {row + 'txt_pname': 'Updated', row + 'txt_enduser': 'Town', row + 'txt_project_desc': 'Wider',
@@ -165,7 +165,7 @@ def test_update_a_row():
     b.post(target=GRID, __EVENTARGUMENT='Edit$0')
     b.post(target=row + 'ctl02', **{row + 'txt_pro_end_date': '12/01/2026'})
     assert text(b, 'lblmsg') == 'End Date should not be less than start date'
-    assert query('SELECT End_Date FROM Project_master WHERE PName = ?', 'Updated')[-1] == ('12/20/2026',)
+    assert query('SELECT End_Date FROM Project_master WHERE PrID = ?', project_id) == [('12/20/2026',)]
 
 
 def test_delete_a_row():
@@ -180,10 +180,11 @@ def test_delete_a_row():
 def test_close_a_project():
     b = show_new_project('Close Me')
     assert grid(b)[0][11] == 'Open'
-    b.opener = Browser().opener  # the session has ended
-    b.post(target=GRID, __EVENTARGUMENT='Close$0')
-    assert b.url.endswith('/index.aspx') and query("SELECT project_status FROM Project_master WHERE PName = 'Close Me'")[-1] == (1,)
-    b = show_new_project('Close Me')
+    ended = Browser()  # the same page, after the session has ended
+    ended.page = b.page
+    ended.post(target=GRID, __EVENTARGUMENT='Close$0')
+    assert ended.url.endswith('/index.aspx')
+    assert query('SELECT project_status FROM Project_master WHERE PrID = ?', grid(b)[0][0]) == [(1,)]
     b.post(target=GRID, __EVENTARGUMENT='Close$0')
     assert grid(b)[0][11] == 'Closed' and "alert('Successfully project closed.!!')" in b.page
 
