@@ -39,7 +39,7 @@ public partial class html_ProjectMaster : System.Web.UI.Page
     private string end_date;
     private string strSelect;
 
-    public System.Data.DataTable dt;
+    public DataTable dt;
 
     private SqlDataReader dr;
 
@@ -94,7 +94,7 @@ public partial class html_ProjectMaster : System.Web.UI.Page
                     p_iD = row[0].ToString();
                 }
 
-                project_id = System.Convert.ToInt32(p_iD);
+                project_id = Convert.ToInt32(p_iD);
                 project_id = project_id + 1;
 
                 if (project_id == 1 || project_id == 2 || project_id == 3 || project_id == 4 || project_id == 5 || project_id == 6 || project_id == 7 || project_id == 8 || project_id == 9)
@@ -211,7 +211,7 @@ public partial class html_ProjectMaster : System.Web.UI.Page
             {
                 if (li.Selected)
                 {
-                    emp += li.Text.ToString() + ",";
+                    emp += li.Text + ",";
                 }
             }
 
@@ -237,12 +237,12 @@ public partial class html_ProjectMaster : System.Web.UI.Page
                 string project_cost = txt_projectcost.Text.Trim();
                 string project_time = txt_completion_time.Text;
 
-                int C_id = Convert.ToInt32(ddlCName.SelectedValue.ToString());
+                int C_id = Convert.ToInt32(ddlCName.SelectedValue);
                 string prostart_date = txt_time.Text;
                 end_date = EndDate.Text;
                 End_user = txtenduser.Text;
                 int Pmanager_Id = 0;
-                Pmanager_Id = Convert.ToInt32(ddl_selectProjectManager.SelectedValue.ToString());
+                Pmanager_Id = Convert.ToInt32(ddl_selectProjectManager.SelectedValue);
 
                 string curr_rates = "";
 
@@ -445,7 +445,7 @@ public partial class html_ProjectMaster : System.Web.UI.Page
             GridViewRow gr = gv_Project_details.Rows[e.RowIndex];
             Label lbl_pid = (Label)gr.Cells[0].FindControl("lbl_prid");
 
-            string query = "delete from Project_master where PrID='" + lbl_pid.Text.ToString() + "'";
+            string query = "delete from Project_master where PrID='" + lbl_pid.Text + "'";
             int i = dbconnect.ExecuteNonQuery(query);
             if (i > 0)
             {
@@ -466,23 +466,23 @@ public partial class html_ProjectMaster : System.Web.UI.Page
             GridViewRow gr = gv_Project_details.Rows[e.RowIndex];
 
             Label lbl_pid = (Label)gr.Cells[0].FindControl("lbl_prid");
-            string pname = ((TextBox)gr.Cells[0].FindControl("txt_pname")).Text.Replace("'", "''").ToString();
+            string pname = ((TextBox)gr.Cells[0].FindControl("txt_pname")).Text.Replace("'", "''");
 
             CheckBoxList ck = (CheckBoxList)gr.Cells[2].FindControl("chkprojectteam");
-            string end_user = ((TextBox)gr.Cells[0].FindControl("txt_enduser")).Text.Replace("'", "''").ToString();
-            string projectdesc = ((TextBox)gr.Cells[0].FindControl("txt_project_desc")).Text.Replace("'", "''").ToString();
+            string end_user = ((TextBox)gr.Cells[0].FindControl("txt_enduser")).Text.Replace("'", "''");
+            string projectdesc = ((TextBox)gr.Cells[0].FindControl("txt_project_desc")).Text.Replace("'", "''");
 
-            string projectcost = ((TextBox)gr.Cells[0].FindControl("txt_project_cost")).Text.Replace("'", "''").ToString();
+            string projectcost = ((TextBox)gr.Cells[0].FindControl("txt_project_cost")).Text.Replace("'", "''");
 
-            string supply_cost = ((TextBox)gr.Cells[0].FindControl("txt_project_cost1")).Text.Replace("'", "''").ToString();
+            string supply_cost = ((TextBox)gr.Cells[0].FindControl("txt_project_cost1")).Text.Replace("'", "''");
 
-            string end_date = ((TextBox)gr.Cells[0].FindControl("txt_pro_end_date")).Text.Replace("'", "''").ToString();
-            string st_date = ((TextBox)gr.Cells[0].FindControl("txt_pro_start_date")).Text.Replace("'", "''").ToString();
+            string end_date = ((TextBox)gr.Cells[0].FindControl("txt_pro_end_date")).Text.Replace("'", "''");
+            string st_date = ((TextBox)gr.Cells[0].FindControl("txt_pro_start_date")).Text.Replace("'", "''");
 
             DateTime endDT = Convert.ToDateTime(end_date);
             DateTime startDT = Convert.ToDateTime(st_date);
 
-            string t1 = ((TextBox)gr.Cells[0].FindControl("txt_time")).Text.ToString();
+            string t1 = ((TextBox)gr.Cells[0].FindControl("txt_time")).Text;
 
             if (st_date != "" && end_date != "")
             {
@@ -517,20 +517,20 @@ public partial class html_ProjectMaster : System.Web.UI.Page
                 }
             }
 
-            string startdate = ((TextBox)gr.Cells[0].FindControl("txt_pro_start_date")).Text.ToString();
+            string startdate = ((TextBox)gr.Cells[0].FindControl("txt_pro_start_date")).Text;
 
-            DateTime pro_start_date = System.Convert.ToDateTime(startdate.ToString());
-            pro_start_date = (pro_start_date).Date;
+            DateTime pro_start_date = Convert.ToDateTime(startdate);
+            pro_start_date = pro_start_date.Date;
 
-            string prostart_date = System.Convert.ToString(pro_start_date.ToString("MM/dd/yyyy"));
+            string prostart_date = pro_start_date.ToString("MM/dd/yyyy");
 
-            string endate = ((TextBox)gr.Cells[0].FindControl("txt_pro_end_date")).Text.ToString();
+            string endate = ((TextBox)gr.Cells[0].FindControl("txt_pro_end_date")).Text;
 
 
-            DateTime pro_end_date = System.Convert.ToDateTime(endate.ToString());
-            pro_end_date = (pro_end_date).Date;
+            DateTime pro_end_date = Convert.ToDateTime(endate);
+            pro_end_date = pro_end_date.Date;
 
-            string proend_date = System.Convert.ToString(pro_end_date.ToString("MM/dd/yyyy"));
+            string proend_date = pro_end_date.ToString("MM/dd/yyyy");
 
             if (pro_end_date >= pro_start_date)//TO Calculate Days From Start and End Date
             {
