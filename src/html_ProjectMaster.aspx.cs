@@ -82,20 +82,17 @@ public partial class html_ProjectMaster : System.Web.UI.Page
         try
         {
             strSelect = "select coalesce(max(cast(substring(PCode, 2, 10) as int)), 0) from Project_master where user_id=" + User_id;
-            dt = new DataTable();
             dt = dbconnect.getData(strSelect);
             if (dt.Rows.Count > 0)
             {
                 string p_iD = "";
-                int project_id = 0;
 
                 foreach (DataRow row in dt.Rows)
                 {
                     p_iD = row[0].ToString();
                 }
 
-                project_id = Convert.ToInt32(p_iD);
-                project_id = project_id + 1;
+                int project_id = Convert.ToInt32(p_iD) + 1;
 
                 if (project_id == 1 || project_id == 2 || project_id == 3 || project_id == 4 || project_id == 5 || project_id == 6 || project_id == 7 || project_id == 8 || project_id == 9)
                 {
@@ -241,8 +238,7 @@ public partial class html_ProjectMaster : System.Web.UI.Page
                 string prostart_date = txt_time.Text;
                 end_date = EndDate.Text;
                 End_user = txtenduser.Text;
-                int Pmanager_Id = 0;
-                Pmanager_Id = Convert.ToInt32(ddl_selectProjectManager.SelectedValue);
+                int Pmanager_Id = Convert.ToInt32(ddl_selectProjectManager.SelectedValue);
 
                 string curr_rates = "";
 
@@ -488,9 +484,7 @@ public partial class html_ProjectMaster : System.Web.UI.Page
             {
                 if (endDT >= startDT)
                 {
-                    TimeSpan t = new TimeSpan();
-                    t = new TimeSpan(0, 0, 0);
-                    t = t + endDT.Subtract(startDT);
+                    TimeSpan t = endDT.Subtract(startDT);
                     int Activitydays = t.Days; Activitydays++;
                     t1 = Activitydays.ToString();
                 }
@@ -536,9 +530,7 @@ public partial class html_ProjectMaster : System.Web.UI.Page
             {
                 try
                 {
-                    TimeSpan t = new TimeSpan();
-                    t = new TimeSpan(0, 0, 0);
-                    t = t + pro_end_date.Subtract(pro_start_date);
+                    TimeSpan t = pro_end_date.Subtract(pro_start_date);
                     int Activitydays = t.Days;
                     Activitydays++;
                     t1 = Activitydays.ToString();
@@ -637,13 +629,11 @@ public partial class html_ProjectMaster : System.Web.UI.Page
     {
         try
         {
-            TimeSpan t = new TimeSpan();
-            t = new TimeSpan(0, 0, 0);
             DateTime result1 = Convert.ToDateTime(txt_time.Text);
             DateTime result2 = Convert.ToDateTime(EndDate.Text);
 
 
-            t = t + result2.Subtract(result1);
+            TimeSpan t = result2.Subtract(result1);
             int Activitydays = t.Days;
             Activitydays++;
             txt_completion_time.Text = Activitydays.ToString();
