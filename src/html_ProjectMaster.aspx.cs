@@ -402,10 +402,10 @@ public partial class html_ProjectMaster : System.Web.UI.Page
 
         foreach (DataRow dr in dt_view_emp.Rows)
         {
-            string strenquiry = dr["project_team_id"].ToString();
-            string strenquiry1 = strenquiry.TrimEnd(',');
+            string team_ids = dr["project_team_id"].ToString();
+            string trimmed_team_ids = team_ids.TrimEnd(',');
 
-            string[] strsplit = strenquiry1.Split(',');
+            string[] strsplit = trimmed_team_ids.Split(',');
 
             int n = 0;
 
@@ -418,7 +418,7 @@ public partial class html_ProjectMaster : System.Web.UI.Page
                         chkst.Items[n].Selected = true;
                         if (li1.Selected)
                         {
-                            strenquiry = strenquiry + li1.Value + ",";
+                            team_ids = team_ids + li1.Value + ",";
                         }
                     }
                 }
@@ -478,7 +478,7 @@ public partial class html_ProjectMaster : System.Web.UI.Page
             DateTime endDT = Convert.ToDateTime(end_date);
             DateTime startDT = Convert.ToDateTime(st_date);
 
-            string t1 = ((TextBox)gr.Cells[0].FindControl("txt_time")).Text;
+            string days = ((TextBox)gr.Cells[0].FindControl("txt_time")).Text;
 
             if (st_date != "" && end_date != "")
             {
@@ -486,7 +486,7 @@ public partial class html_ProjectMaster : System.Web.UI.Page
                 {
                     TimeSpan t = endDT.Subtract(startDT);
                     int Activitydays = t.Days; Activitydays++;
-                    t1 = Activitydays.ToString();
+                    days = Activitydays.ToString();
                 }
                 else
                 {
@@ -533,7 +533,7 @@ public partial class html_ProjectMaster : System.Web.UI.Page
                     TimeSpan t = pro_end_date.Subtract(pro_start_date);
                     int Activitydays = t.Days;
                     Activitydays++;
-                    t1 = Activitydays.ToString();
+                    days = Activitydays.ToString();
 
                 }
                 catch (Exception ex)
@@ -543,7 +543,7 @@ public partial class html_ProjectMaster : System.Web.UI.Page
             }
 
             int projectTime;
-            if (!int.TryParse(t1, out projectTime))
+            if (!int.TryParse(days, out projectTime))
             {
                 return;
             }
@@ -574,8 +574,8 @@ public partial class html_ProjectMaster : System.Web.UI.Page
             String pro_id = l_prid.Text;
             if (e.CommandName == "Close")
             {
-                string d = "update Project_master set project_status=0 where prid=" + pro_id + "";
-                int cnt = dbconnect.ExecuteNonQuery(d);
+                string query = "update Project_master set project_status=0 where prid=" + pro_id + "";
+                int cnt = dbconnect.ExecuteNonQuery(query);
                 if (cnt > 0)
                 {
                     this.bind_projectdetils_grid();
@@ -585,8 +585,8 @@ public partial class html_ProjectMaster : System.Web.UI.Page
             }
             if (e.CommandName == "Approve")
             {
-                string a = "update Project_master set P_plan_approval=1 where prid=" + pro_id + "";
-                int cnt = dbconnect.ExecuteNonQuery(a);
+                string query = "update Project_master set P_plan_approval=1 where prid=" + pro_id + "";
+                int cnt = dbconnect.ExecuteNonQuery(query);
                 if (cnt > 0)
                 {
                     this.bind_projectdetils_grid();
@@ -629,11 +629,11 @@ public partial class html_ProjectMaster : System.Web.UI.Page
     {
         try
         {
-            DateTime result1 = Convert.ToDateTime(txt_time.Text);
-            DateTime result2 = Convert.ToDateTime(EndDate.Text);
+            DateTime startDT = Convert.ToDateTime(txt_time.Text);
+            DateTime endDT = Convert.ToDateTime(EndDate.Text);
 
 
-            TimeSpan t = result2.Subtract(result1);
+            TimeSpan t = endDT.Subtract(startDT);
             int Activitydays = t.Days;
             Activitydays++;
             txt_completion_time.Text = Activitydays.ToString();
@@ -650,10 +650,10 @@ public partial class html_ProjectMaster : System.Web.UI.Page
             return;
         try
         {
-            DateTime result1 = Convert.ToDateTime(txt_time.Text);
-            DateTime result2 = Convert.ToDateTime(EndDate.Text);
+            DateTime startDT = Convert.ToDateTime(txt_time.Text);
+            DateTime endDT = Convert.ToDateTime(EndDate.Text);
 
-            if (result2 >= result1)
+            if (endDT >= startDT)
             {
                 CalculateDays();
             }
